@@ -1,0 +1,8 @@
+namespace PELDEBEX.ServerCluster.Global
+{
+    // Handed in by the library's caller.
+    public interface IGlobal
+    {
+        string DataPath { get; }
+    }
+}

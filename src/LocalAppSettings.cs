@@ -1,0 +1,6 @@
+namespace PELDEBEX.ServerCluster.Server
+{
+  public class LocalAppSettings
+  {
+  }
+}
