@@ -82,13 +82,13 @@ namespace PELDEBEX.ServerCluster.Email.Capture
                     m_lastCheckOutTime = DateTime.UtcNow;
                 }
 
-                var checkedOutList2 = m_checkOutDictionary
+                var alreadyCheckedOutList = m_checkOutDictionary
                     .Where(e => e.Value).Select(e => e.Key).ToList();
 
                 // Only folders not already handed out are returned, so a folder goes to one caller
                 // until CheckIn clears its flag.
                 var result = m_accountLongs.Values
-                    .Where(e => !checkedOutList2.Contains(e.EmailCaptureFolderId)).ToList();
+                    .Where(e => !alreadyCheckedOutList.Contains(e.EmailCaptureFolderId)).ToList();
 
                 // Every cached folder is marked as handed out, including ones returned to earlier
                 // callers, so a second call within the minute returns an empty list.
